@@ -1,0 +1,10 @@
+public enum GameState
+{
+	None,
+	Title,
+	Play,
+	Paused,
+	GameOver,
+	Credits,
+	HighScores,
+}
