@@ -111,6 +111,7 @@ public static class Player
 		Add<TitleButtonStartGame>("buttonStart", state.guiTitle);
 		Add<TitleButtonCredits>("buttonCredits", state.guiTitle);
 		Add<TitleButtonMoreApps>("buttonMoreApps", state.guiTitle);
+		Add<TitleButtonHighScores>("buttonHighScores", state.guiTitle);
 		Add<test>("buttonTest", state.guiTitle);
 
 		state.guiGamePlay = Gui("guiGamePlay", game);

@@ -361,6 +361,12 @@ public class Cards : MonoBehaviour {
 		}
 	}
 	IEnumerator ShowActionName(string str) {
-		yield return null;
+		TweenAlpha tween = DragonCrush.Instance.tweenActionName;
+		tween.GetComponent<UILabel>().text = str;
+		tween.Reset();
+		tween.Play(true);
+		yield return new WaitForSeconds(1f);
+
+		tween.Play(false);
 	}
 }

@@ -100,5 +100,6 @@ public class StateManager : MonoBehaviour
 
 	public void StartGame()
 	{
+		state = GameState.Play;
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TitleButtonCredits : MonoBehaviour {
 	
 	void OnClick() {
-		// Sets the shared game state to Play.
-		LevelInfo.State.state = GameState.Play;
+		// Sets the shared game state to Credits.
+		LevelInfo.State.state = GameState.Credits;
 	}
 }
