@@ -383,6 +383,7 @@ public class GameTests
 		Assert.Equal(new[] { "1", "2", "3", "" }, Enumerable.Range(0, 4).Select(i => Text("index" + i)));
 		Do("key escape");
 		Assert.NotNull(GameObject.Find("buttonStart"));
+		Assert.False(Application.quitting);
 		Assert.Single(output.ToString().Split('\n'), line => line == "music plays clipTitle");
 	}
 
