@@ -187,11 +187,12 @@ public class Cards : MonoBehaviour {
 	IEnumerator PathThread() {
 		processing = true;
 		float time = 1f;
-		// The first card of the bottom row jumps straight to slot 0, closing the snake into a
-		// loop.
-		StartCoroutine(Tweet(cardindex[cardindex.Length-cardsN].transform, cardindex[0].transform.localPosition - cardindex[cardindex.Length-cardsN].transform.localPosition, time));
+		// The card at the snake's end, the first of the bottom row or its last with an odd row
+		// count, jumps straight to slot 0, closing the snake into a loop.
+		int last = cardsM%2==0 ? cardindex.Length-cardsN : cardindex.Length-1;
+		StartCoroutine(Tweet(cardindex[last].transform, cardindex[0].transform.localPosition - cardindex[last].transform.localPosition, time));
 		for(int i=0; i<cardindex.Length; i++) {
-			if(i==cardindex.Length-cardsN) {
+			if(i==last) {
 				continue;
 			}
 			// Rows alternate direction: even rows move right, odd rows left, and the card at each
@@ -210,7 +211,7 @@ public class Cards : MonoBehaviour {
 			newcardindex[i] = cardindex[i];
 		}
 		// Updates cardindex from a copy so every slot reads the card that was there before the
-		// move; this assumes an even row count for the loop to close.
+		// move.
 		for(int i=cardindex.Length-1; i>0; i--) {
 			int r = i%(2*cardsN);
 			if(r==0 || r==2*cardsN-1) {
@@ -223,7 +224,7 @@ public class Cards : MonoBehaviour {
 				cardindex[i] = newcardindex[i+1];
 			}
 		}
-		cardindex[0] = newcardindex[cardindex.Length-cardsN];
+		cardindex[0] = newcardindex[last];
 		yield return new WaitForSeconds(time);
 		processing = false;
 	}

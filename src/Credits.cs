@@ -7,7 +7,7 @@ public class Credits : MonoBehaviour {
 	public float lenght = 300f;
 	public float speed = 100f;
 
-	void Update () {
+	void LateUpdate () {
 		if( LevelInfo.State.state != GameState.Credits)
 			return;
 		// Auto-scroll pauses while a finger or the left mouse button is down, so dragging takes

@@ -85,7 +85,7 @@ public class HighScores : MonoBehaviour {
 		
 	}
 	
-	void Update () {
+	void LateUpdate () {
 		if( LevelInfo.State.state != GameState.HighScores )
 			return;
 		if( Input.GetKeyUp(KeyCode.Escape) ){

@@ -270,6 +270,16 @@ public class GameTests
 		Assert.Contains(Text("labelActionName"), new[] { "SNAKE", "SHUFFLE" });
 		Do("wait 3");
 		Assert.Equal(0, Get<UILabel>("labelActionName").color.a);
+
+		// On Cards' default grid of five rows the snake ends at the last card of the bottom row.
+		Until(() => !Cards.Instance.processing);
+		Cards.Instance.cardsM = 5;
+		Cards.Instance.ArrangeCards();
+		Cards.Instance.Init();
+		Vector3[] slots = Cards.Instance.card.Select(c => c.transform.localPosition).ToArray();
+		Cards.Instance.PATH();
+		Do("wait 1.1");
+		Assert.Equal(new[] { slots[0], slots[21] }.Select(v => v.ToString()), new[] { 24, 20 }.Select(i => Card(i).transform.localPosition.ToString()));
 	}
 
 	[Fact]
@@ -406,6 +416,7 @@ public class GameTests
 		Assert.Contains("open URL https://example.com/", output.ToString());
 		Do("key escape");
 		Assert.Equal(GameState.Title, LevelInfo.State.state);
+		Assert.False(Application.quitting);
 
 		Do("click buttonCredits", "drag 500", "wait 0.1");
 		Assert.Equal(GameState.Title, LevelInfo.State.state);
@@ -425,6 +436,6 @@ public class GameTests
 		Start();
 		Do("click buttonTest", "wait 1");
 		Assert.Contains("CLICKED", output.ToString());
-		Assert.Equal(360 * 360, GameObject.Find("buttonTest").transform.localRotation.eulerAngles.y, 0);
+		Assert.Equal(360, GameObject.Find("buttonTest").transform.localRotation.eulerAngles.y, 0);
 	}
 }
