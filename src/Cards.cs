@@ -54,7 +54,7 @@ public class Cards : MonoBehaviour {
 		float y = ydelta + 0.5f*(cardsM-1)*yDistance;
 		for(int i=0; i<cardsN; i++) {
 			for(int j=0; j<cardsM; j++) {
-				Card pref = GameObject.Instantiate(prefabCard).GetComponent<Card>() as Card;
+				Card pref = GameObject.Instantiate(prefabCard).GetComponent<Card>();
 				pref.name = "card" + (j*cardsN+i);
 				pref.transform.parent = transformParent;
 				card[j*cardsN+i] = pref;
@@ -84,19 +84,19 @@ public class Cards : MonoBehaviour {
 			cardindex[i] = card[i];
 		}
 		DragonCrush.Instance.tweenActionName.Reset();
-		float _x = xdelta - 0.5f*(cardsN-1)*xDistance;
-		float _y = ydelta + 0.5f*(cardsM-1)*yDistance;
-		for(int _i=0; _i<cardsN; _i++) {
-			for(int _j=0; _j<cardsM; _j++) {
-				Card _pref = card[_j * cardsN + _i];
-				_pref.name = "card" + (_j*cardsN+_i);
-				_pref.transform.parent = transformParent;
-				_pref.transform.localPosition = new Vector3(_x + xDistance*_i, _y - yDistance*_j, 1);
-				_pref.transform.localScale = new Vector3(1,1,1);
+		float x = xdelta - 0.5f*(cardsN-1)*xDistance;
+		float y = ydelta + 0.5f*(cardsM-1)*yDistance;
+		for(int i=0; i<cardsN; i++) {
+			for(int j=0; j<cardsM; j++) {
+				Card pref = card[j * cardsN + i];
+				pref.name = "card" + (j*cardsN+i);
+				pref.transform.parent = transformParent;
+				pref.transform.localPosition = new Vector3(x + xDistance*i, y - yDistance*j, 1);
+				pref.transform.localScale = new Vector3(1,1,1);
 				Vector3 sc = new Vector3(cardLenght, cardWidth, 1);
-				_pref.GetComponent<BoxCollider>().size = sc;
-				_pref.back.transform.localScale = sc;
-				_pref.face.transform.localScale = sc;
+				pref.GetComponent<BoxCollider>().size = sc;
+				pref.back.transform.localScale = sc;
+				pref.face.transform.localScale = sc;
 			}
 		}
 	}
@@ -119,7 +119,7 @@ public class Cards : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		for(int i=0; i<cardindex.Length; i++) {
 			cardindex[i].SetRandomCard();
-			yield return StartCoroutine(Tweet(cardindex[i].transform, new Vector3(-1200,0,0), 0.1f));
+			yield return StartCoroutine(MoveBy(cardindex[i].transform, new Vector3(-1200,0,0), 0.1f));
 			if((i+1)%cardsN==0) {
 				yield return new WaitForSeconds(0.1f);
 			}
@@ -190,7 +190,7 @@ public class Cards : MonoBehaviour {
 		// The card at the snake's end, the first of the bottom row or its last with an odd row
 		// count, jumps straight to slot 0, closing the snake into a loop.
 		int last = cardsM%2==0 ? cardindex.Length-cardsN : cardindex.Length-1;
-		StartCoroutine(Tweet(cardindex[last].transform, cardindex[0].transform.localPosition - cardindex[last].transform.localPosition, time));
+		StartCoroutine(MoveBy(cardindex[last].transform, cardindex[0].transform.localPosition - cardindex[last].transform.localPosition, time));
 		for(int i=0; i<cardindex.Length; i++) {
 			if(i==last) {
 				continue;
@@ -199,11 +199,11 @@ public class Cards : MonoBehaviour {
 			// row end moves down a row.
 			int r = i%(2*cardsN);
 			if(r<cardsN-1) {
-				StartCoroutine(Tweet(cardindex[i].transform, new Vector3(xDistance,0,0), time));
+				StartCoroutine(MoveBy(cardindex[i].transform, new Vector3(xDistance,0,0), time));
 			} else if(r<cardsN+1) {
-				StartCoroutine(Tweet(cardindex[i].transform, new Vector3(0,-yDistance,0), time));
+				StartCoroutine(MoveBy(cardindex[i].transform, new Vector3(0,-yDistance,0), time));
 			} else {
-				StartCoroutine(Tweet(cardindex[i].transform, new Vector3(-xDistance,0,0), time));
+				StartCoroutine(MoveBy(cardindex[i].transform, new Vector3(-xDistance,0,0), time));
 			}
 		}
 		Card[] newcardindex = new Card[cardindex.Length];
@@ -328,14 +328,14 @@ public class Cards : MonoBehaviour {
 		}
 	}
 
-	IEnumerator Tweet(Transform t, Vector3 distance, float time) {
-		float ttm = time;
-		while(ttm>0) {
-			float module = Mathf.Min(ttm, Time.deltaTime);
-			ttm-=Time.deltaTime; 
+	IEnumerator MoveBy(Transform t, Vector3 distance, float time) {
+		float remaining = time;
+		while(remaining>0) {
+			float step = Mathf.Min(remaining, Time.deltaTime);
+			remaining-=Time.deltaTime; 
 			// Moves by the share of distance for this frame; clamping keeps the total equal to
 			// distance.
-			t.localPosition += distance*module/time;
+			t.localPosition += distance*step/time;
 			yield return new WaitForEndOfFrame();
 		}
 	}
@@ -344,13 +344,13 @@ public class Cards : MonoBehaviour {
 		// Swaps that touch a slot already moving, or the same slot twice, are dropped.
 		if(!isswaping[x] && !isswaping[y] && x!=y) {
 			isswaping[x] = isswaping[y] = true;
-			float ttm = time;
+			float remaining = time;
 			Vector3 distance = cardindex[x].transform.localPosition - cardindex[y].transform.localPosition;
-			while(ttm>0) {
-				float module = Mathf.Min(ttm, Time.deltaTime);
-				ttm -= Time.deltaTime;
-				cardindex[x].transform.localPosition -= distance*module/time;
-				cardindex[y].transform.localPosition += distance*module/time;
+			while(remaining>0) {
+				float step = Mathf.Min(remaining, Time.deltaTime);
+				remaining -= Time.deltaTime;
+				cardindex[x].transform.localPosition -= distance*step/time;
+				cardindex[y].transform.localPosition += distance*step/time;
 				yield return new WaitForEndOfFrame();
 			} 
 			// Slot contents are exchanged only after the motion ends, so cardindex lags during the
