@@ -28,10 +28,10 @@ public class ConfirmationPopup : MonoBehaviour {
 	}
 	
 	public void ShowQuitPopup () {
-		StartCoroutine(QuiteGameThread());
+		StartCoroutine(QuitGameThread());
 	}
 
-	IEnumerator QuiteGameThread()
+	IEnumerator QuitGameThread()
 	{
 		ShowMessage("QUITE GAME?");
 		// Hides the settings panel while waiting; it comes back for either answer.

@@ -5,7 +5,7 @@ public class ConfirmationPopupButton : MonoBehaviour {
 	public ConfirmationPopup popup;
 	
 	/// <summary>
-	/// Sets the shared result that QuiteGameThread polls each frame.
+	/// Sets the shared result that QuitGameThread polls each frame.
 	/// </summary>
 	void OnClick () {
 		popup.result = result;
