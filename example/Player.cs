@@ -161,7 +161,7 @@ public static class Player
 		manager.prefabFreeze = Effect("freeze", true);
 		manager.prefabSlash = Effect("slash", false);
 		manager.prefabSword = Effect("sword", false);
-		// The snake needs an even row count and the bomb more cards than the highest face.
+		// Four rows of five; the bomb needs more cards than the highest face.
 		cards.cardsN = 5;
 		cards.cardsM = 4;
 		cards.ArrangeCards();
